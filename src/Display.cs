@@ -12,7 +12,7 @@ using System.Threading;
 
 
 using DrariRix.Libraries;
-using DrariRix.Libraries.TaldaRix;
+using static DrariRix.Libraries.TaldaRix;
 using Steema.TeeChart;
 using Steema.TeeChart.Drawing;
 using Steema.TeeChart.Styles;

@@ -145,7 +145,7 @@ namespace DrariRix.Libraries
                     Thread.Sleep(20); ;
                     try
                     {
-                        _btAdaptor.GetTrame();// empty the input buffer
+                        _btAdaptor.GetLastTrame();// empty the input buffer
                         int i = 0;
                         // Polls the device's frames for up to about 41 attempts, 100 ms apart,
                         // until they report the requested ranges.
@@ -381,7 +381,7 @@ namespace DrariRix.Libraries
                         _acquisitionTemp.AddMeasure(measure);
                         _measure = measure;
                     }
-                    previousTrame = measure.trame.ToString();
+                    previousTrame = new string(measure.trame);
                     // Becomes true only after the first valid frame, not at task start.
                     _acquiring = true;
                 }

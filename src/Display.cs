@@ -960,6 +960,9 @@ namespace DrariRix
                     {
                         if (_device.IsAcquiring())
                         {
+                            // The run is not replotted: DisplayAcquisition would Invoke onto this
+                            // thread while it waits below.
+                            _device.AcquisitionCompletedEventHandler -= onAcquisitionCompleted;
                             _source.Cancel();
                             _device.WaitForEndOfAcquisitionTask();
                         }

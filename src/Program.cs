@@ -29,7 +29,12 @@ namespace DrariRix
                 Trace.AutoFlush = true;
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
-                Application.Run(new Display());
+                // Under Mono the message loop misses the window's closing when it happens within
+                // Application.DoEvents (during an acquisition), so the loop runs without a main
+                // form and ends once no window is left.
+                new Display().Show();
+                Application.Idle += (sender, e) => { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
+                Application.Run();
                 fs.Dispose();
                 fs.Close();
             }

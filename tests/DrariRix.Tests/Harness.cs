@@ -127,6 +127,9 @@ namespace DrariRix.Tests
             Starts.Add(() =>
             {
                 typeof(Display).Assembly.EntryPoint.Invoke(null, null);
+                // The window's last idle moments may have asked the loop more than once to end:
+                // those requests go, so that the next start's loop runs.
+                Application.DoEvents();
                 _ended.Set();
             });
             Window = Wait.For(() => Application.OpenForms.OfType<Display>().FirstOrDefault(f => f.IsHandleCreated && f.Visible), 30);

@@ -97,6 +97,7 @@ namespace DrariRix.Tests
         public void RangeCombosSetTheModuleRangesAndTheRunFollowsThem()
         {
             EnsureConnected(true);
+            Thread.Sleep(1000); // a while after connecting: the module's frames have piled up
             App.Do(() =>
             {
                 ComboBox accelero = App.Get<ComboBox>("cbRangeAccelero");
@@ -107,6 +108,8 @@ namespace DrariRix.Tests
             Assert.Equal(new[] { "ranges 2 2", "ranges 2 1" }, _session.Devices.Lines.Where(l => l.StartsWith("ranges")).Skip(1).Take(2).ToArray());
             Assert.Equal(2, App.Do(() => App.Get<ComboBox>("cbRangeAccelero").SelectedIndex));
             Assert.Equal(1, App.Do(() => App.Get<ComboBox>("cbRangeGyro").SelectedIndex));
+            Thread.Sleep(1000);
+            Assert.True(App.Do(() => App.Get<BluetoothDevice>("_device").SetMeasureRangesConfiguration(2, 1)), "the frames read back carry the ranges set");
 
             Acquire(1);
             Waveform.Check(App.Get<Acquisition>("_acquisition").Measures);

@@ -13,5 +13,5 @@ if [ -n "$(echo $missing)" ]; then
 fi
 dotnet build tests/DrariRix.Tests/DrariRix.Tests.csproj -c Release --nologo -v q
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-xvfb-run -a -s "-screen 0 1280x1024x24" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+timeout 1200 xvfb-run -a -s "-screen 0 1280x1024x24" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
     tests/DrariRix.Tests/bin/Release/net48/DrariRix.Tests.dll

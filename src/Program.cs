@@ -32,9 +32,11 @@ namespace DrariRix
                 // Under Mono the message loop misses the window's closing when it happens within
                 // Application.DoEvents (during an acquisition), so the loop runs without a main
                 // form and ends once no window is left.
+                EventHandler leaveWhenClosed = (sender, e) => { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
                 new Display().Show();
-                Application.Idle += (sender, e) => { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
+                Application.Idle += leaveWhenClosed;
                 Application.Run();
+                Application.Idle -= leaveWhenClosed;
                 fs.Dispose();
                 fs.Close();
             }

@@ -9,9 +9,7 @@ namespace Steema.TeeChart.Styles
 {
     public enum ValueListOrder
     {
-        None,
-        Ascending,
-        Descending
+        None
     }
 
     public class ValueList

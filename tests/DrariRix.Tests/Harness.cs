@@ -154,12 +154,20 @@ namespace DrariRix.Tests
 
         public T Do<T>(Func<T> action)
         {
-            return (T)Window.Invoke(action);
+            return (T)Run(action);
         }
 
         public void Do(Action action)
         {
-            Window.Invoke(action);
+            Run(action);
+        }
+
+        /// <summary>Runs an action on the window's thread and waits a minute at most for it.</summary>
+        private object Run(Delegate action)
+        {
+            IAsyncResult result = Window.BeginInvoke(action);
+            Assert.True(result.AsyncWaitHandle.WaitOne(60000), "The window's thread answers");
+            return Window.EndInvoke(result);
         }
 
         /// <summary>Queues an action that opens a modal dialog or loops, without waiting for it.</summary>

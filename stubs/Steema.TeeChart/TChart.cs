@@ -173,7 +173,11 @@ namespace Steema.TeeChart
         protected override void OnHandleCreated(EventArgs e)
         {
             base.OnHandleCreated(e);
-            for (Control ancestor = Parent; ancestor != null && Type.GetType("Mono.Runtime") != null; ancestor = ancestor.Parent)
+            if (Type.GetType("Mono.Runtime") == null)
+            {
+                return;
+            }
+            for (Control ancestor = Parent; ancestor != null; ancestor = ancestor.Parent)
             {
                 ancestor.Paint -= PaintInAncestor;
                 ancestor.Paint += PaintInAncestor;

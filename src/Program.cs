@@ -30,9 +30,10 @@ namespace DrariRix
                 Application.EnableVisualStyles();
                 Application.SetCompatibleTextRenderingDefault(false);
                 // Under Mono the message loop misses the window's closing when it happens within
-                // Application.DoEvents (during an acquisition), so the loop runs without a main
-                // form and ends once no window is left.
-                EventHandler leaveWhenClosed = (sender, e) => { if (Application.OpenForms.Count == 0) Application.ExitThread(); };
+                // Application.DoEvents (during an acquisition), and a later request to end a loop
+                // whose main form is gone is lost too, so the loop runs without a main form and
+                // ends once the window is gone, whatever hidden form printing left open.
+                EventHandler leaveWhenClosed = (sender, e) => { if (!Application.OpenForms.OfType<Display>().Any()) Application.ExitThread(); };
                 new Display().Show();
                 Application.Idle += leaveWhenClosed;
                 Application.Run();

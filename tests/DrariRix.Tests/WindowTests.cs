@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -386,6 +387,18 @@ namespace DrariRix.Tests
                 app.Do(() => app.Get<Button>("btConnectionControl").PerformClick());
                 app.Post(() => app.Get<Button>("btStartStop").PerformClick());
                 app.WaitStatus("Temps écoulé : ", 10);
+                // Printing leaves Mono's print status form open, hidden; its controller opens it
+                // without a printer too.
+                app.Do(() =>
+                {
+                    try
+                    {
+                        new PrintControllerWithStatusDialog(new PreviewPrintController()).OnStartPrint(new PrintDocument(), new PrintEventArgs());
+                    }
+                    catch (InvalidPrinterException)
+                    {
+                    }
+                });
 
                 app.Post(() => app.Window.Close());
                 Assert.Equal("Voulez vous vraiment quitter?", app.Answer(DialogResult.No));

@@ -12,7 +12,7 @@ else
     export STUB_SERIAL_PORTS="$(mktemp)"
     python3 stubs/devices.py "$@" &
     devices=$!
-    trap 'kill $devices; rm -f "$STUB_SERIAL_PORTS"' EXIT
+    trap 'kill $devices; wait $devices; rm -f "$STUB_SERIAL_PORTS"' EXIT
     until [ -s "$STUB_SERIAL_PORTS" ]; do sleep 0.1; done
 fi
 if [ -n "${DISPLAY:-}" ]; then

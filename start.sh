@@ -1,8 +1,8 @@
 #!/bin/bash
 # Builds and starts DrariRix under Mono with the stand-in for the adaptor, its sensor modules and the
 # direct board (stubs/devices.py), or without it when the first option is --no-devices. Other
-# options go to the stand-in (--corrupt-at S, --lose-link-at S). Without a display, the program
-# runs in a virtual one (xvfb-run).
+# options go to the stand-in (--corrupt-at S, --lose-link-at S, --noise). Without a display, the
+# program runs in a virtual one (xvfb-run).
 set -u
 cd "$(dirname "$0")"
 dotnet build src/DrariRix.csproj -c Release --nologo -v q || exit 1

@@ -429,10 +429,11 @@ namespace DrariRix
            
             cbExport.Items.Insert(0, "Export de la sélection...");
             cbExport.Items.Insert(1, "Export complet...");
-            // The handler is detached while the default index is set, so filling the combo at
-            // start-up does not open an export dialog.
+            // The handler is detached while the index is cleared, so filling the combo at
+            // start-up does not open an export dialog, and no entry is selected, so the first pick
+            // of either one raises the event.
             cbExport.SelectedIndexChanged -= cbExport_SelectedIndexChanged;
-            cbExport.SelectedIndex = 0;
+            cbExport.SelectedIndex = -1;
             cbExport.SelectedIndexChanged += cbExport_SelectedIndexChanged;
             cbExport.Enabled = false;
             _connectedScreen = false;
@@ -665,7 +666,8 @@ namespace DrariRix
                 {
                     btConnectionControl.Text = "Connecter";
                     btStartStop.Enabled = false;
-                    cbExport.Enabled = true;
+                    // Export stays possible after disconnecting, once a run has measures.
+                    cbExport.Enabled = _acquisition != null && _acquisition.Measures.Count > 0;
                     btRefresh.Enabled = true;
                     cbDevices.Enabled = true;
                     cbRangeAccelero.Enabled = false;
@@ -759,14 +761,14 @@ namespace DrariRix
         /// <summary>
         /// Runs on the UI thread and keeps it alive with Application.DoEvents, so the start and
         /// stop buttons and the charts still respond while it loops. The loop ends when the device
-        /// stops acquiring or the token is cancelled, and _acquiring is cleared only on the normal
-        /// exit path below.
+        /// stops acquiring or the token is cancelled, and _acquiring is cleared on both exit paths
+        /// below.
         /// </summary>
         private void RefreshDisplay(CancellationToken token)
         {
             // Waits at most about 1000 polls of 1 ms for the device to report that it is
             // acquiring. If it never does, the run is cancelled and the method returns without
-            // plotting anything.
+            // plotting anything, ready for a new start.
             int cnt = 1000;
             while (!_device.IsAcquiring())
             {
@@ -775,6 +777,7 @@ namespace DrariRix
                 if (cnt == 0)
                 {
                     _source.Cancel();
+                    _acquiring = false;
                     return;
                 }
             }
@@ -792,9 +795,12 @@ namespace DrariRix
             double _yRateMin = 128;
 
             // The first measure fixes the time origin, so every later point is plotted relative to
-            // it and the first point sits at x = 0.
+            // it and the first point sits at x = 0. The plotted measures are kept in _acquisition,
+            // which the zoom synchronisation reads while the run goes on.
             measure = _device.GetMeasure();
             startTime = measure.TimeStamp;
+            _acquisition = new Acquisition();
+            _acquisition.AddMeasure(measure);
 
             delay = measure.TimeStamp - startTime;
 
@@ -826,6 +832,7 @@ namespace DrariRix
             {
                 delay = DateTime.Now - debutProgramme;
                 measure = _device.GetMeasure();
+                _acquisition.AddMeasure(measure);
                 delay = measure.TimeStamp - startTime;
                 // Repainting is switched off while the six points and four axis limits change,
                 // then switched back on with one Refresh. This draws each sample once instead of
@@ -1077,6 +1084,11 @@ namespace DrariRix
                     Save(_acquisition);
                     break;
             }
+            // The choice is cleared again, handler detached, so picking the same export next time
+            // raises the event too.
+            cbExport.SelectedIndexChanged -= cbExport_SelectedIndexChanged;
+            cbExport.SelectedIndex = -1;
+            cbExport.SelectedIndexChanged += cbExport_SelectedIndexChanged;
         }
 
         private void btSave_Click(object sender, EventArgs e)
@@ -1381,7 +1393,7 @@ namespace DrariRix
                     {
                         yMax = _flAcceleroZ.MaxYValue();
                     }
-                    yMax = yMax + (yMax * 0.1);
+                    yMax = yMax + (Math.Abs(yMax) * 0.1);
 
                     double yMin = _flAcceleroX.MinYValue();
                     if (yMin > _flAcceleroY.MinYValue())
@@ -1487,7 +1499,7 @@ namespace DrariRix
                         {
                             yMax = _flGyroZ.MaxYValue();
                         }
-                        yMax = yMax + (yMax * 0.1);
+                        yMax = yMax + (Math.Abs(yMax) * 0.1);
 
                         double yMin = _flGyroX.MinYValue();
                         if (yMin > _flGyroY.MinYValue())

@@ -18,10 +18,11 @@ Each device is served on a pseudo-terminal registered as a line "DeviceID<TAB>PN
 in the file named by STUB_SERIAL_PORTS; its lines are removed on exit. What the devices are asked
 is printed on standard output.
 
-Usage: STUB_SERIAL_PORTS=<file> devices.py [--corrupt-at S] [--lose-link-at S]
+Usage: STUB_SERIAL_PORTS=<file> devices.py [--corrupt-at S] [--lose-link-at S] [--noise]
   --corrupt-at S     one hex character of the first measure sent S seconds after a link opens
                      is replaced by 'G' (once)
   --lose-link-at S   the connected module falls silent S seconds after its link opens
+  --noise            three bytes that are not a frame come before each discovery answer
 """
 import argparse
 import math
@@ -90,8 +91,9 @@ class Line:
 
 
 class Adaptor:
-    def __init__(self, line, corrupt_at, lose_link_at):
+    def __init__(self, line, corrupt_at, lose_link_at, noise):
         self.line = line
+        self.noise = b"\x00\x13\x7F" if noise else b""
         self.corrupt_at = corrupt_at
         self.lose_link_at = lose_link_at
         self.lock = threading.Lock()
@@ -151,10 +153,10 @@ class Adaptor:
                     return
                 name = module.name.encode() if module.announces_name else b""
                 # address, class of device (3 bytes), signal strength, then the name
-                self.line.send(frame(b"\x75" + module.address + b"\x1F\x05\x00\xC5" + name))
+                self.line.send(self.noise + frame(b"\x75" + module.address + b"\x1F\x05\x00\xC5" + name))
         with self.lock:
             self.discovering = False
-            self.line.send(frame(b"\x81\x09"))
+            self.line.send(self.noise + frame(b"\x81\x09"))
 
     def stream(self):
         while True:
@@ -197,6 +199,7 @@ def main():
     parser = argparse.ArgumentParser(description="Stand-in for the TaldaRix adaptor, its modules and the direct board.")
     parser.add_argument("--corrupt-at", type=float)
     parser.add_argument("--lose-link-at", type=float)
+    parser.add_argument("--noise", action="store_true")
     args = parser.parse_args()
     registry = os.environ.get("STUB_SERIAL_PORTS")
     if not registry:
@@ -218,7 +221,7 @@ def main():
     signal.signal(signal.SIGTERM, unregister)
     signal.signal(signal.SIGINT, unregister)
 
-    adaptor = Adaptor(adaptor_line, args.corrupt_at, args.lose_link_at)
+    adaptor = Adaptor(adaptor_line, args.corrupt_at, args.lose_link_at, args.noise)
     threading.Thread(target=adaptor.serve, daemon=True).start()
     threading.Thread(target=adaptor.stream, daemon=True).start()
     threading.Thread(target=board, args=(board_line,), daemon=True).start()

@@ -227,10 +227,10 @@ namespace DrariRix.Libraries
         {
             this._token = tokenTemp;
             _measure = new Measure(); 
-            // A previous run's measures are cleared before a new acquisition is started.
+            // A new acquisition is started for the new run; the previous run's measures stay with
+            // whoever got them from GetAcquisition.
             if (_acquisitionTemp != null) 
             { 
-                _acquisitionTemp.ClearAcquisition();
                 _acquisitionTemp = new Acquisition();
             }
 

@@ -166,6 +166,8 @@ namespace DrariRix.Libraries
                         //on remplace celle ci par la derniere trame lu
                         if (IsLayoutValid(prevTrame))
                             trame[i] = prevTrame[i];
+                        else
+                            trame[i] = '0';
                     }
                 }
             }
@@ -229,9 +231,8 @@ namespace DrariRix.Libraries
         /// <returns>Renvoi false si la trame ne contient pas encore de valeur</returns>
         public static bool GetRanges(char[] trame, out int rangeIndexAccelero, out int rangeIndexGyro)
         {
-            // An empty frame has no range character; any frame with a length from 1 to 24 will
-            // still throw on index 24.
-            if (trame.Length > 0) {
+            // A frame shorter than 25 characters has no range character.
+            if (trame.Length > 24) {
                 // Gyro code 3 is mapped to index 2, matching the tables where 2 and 3 give the
                 // same 4000 scale.
                 if ((Convert.ToByte(trame[24]) & Convert.ToByte(3)) == 3)

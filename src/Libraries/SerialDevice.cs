@@ -114,8 +114,7 @@ namespace DrariRix.Libraries
             if (!serial.IsOpen)
             {
                 serial.PortName = comPort;
-                // The probe runs at 230400 baud while OpenConnection uses 115200, so a board is
-                // only listed if it answers at the probe rate.
+                // The probe runs at the board's rate, 230400 baud, as OpenConnection does.
                 serial.BaudRate = 230400;
                 serial.Parity = Parity.None;
                 serial.DataBits = 8;
@@ -181,7 +180,7 @@ namespace DrariRix.Libraries
             if (_serialBoard.IsOpen == false)
             {
                 _serialBoard.PortName = comPort;
-                _serialBoard.BaudRate = 115200;
+                _serialBoard.BaudRate = 230400;
                 _serialBoard.Parity = Parity.None;
                 _serialBoard.DataBits = 8;
                 _serialBoard.StopBits = StopBits.One;
@@ -195,7 +194,7 @@ namespace DrariRix.Libraries
                 }
                 catch 
                 {
-
+                    retour = "Erreur d'ouverture : " + comPort;
                 }
 
                 int i = 0;
@@ -227,9 +226,6 @@ namespace DrariRix.Libraries
             }
             else
             {
-                // When the port is already open, this path closes it, so calling it a second time
-                // toggles the link off.
-                _serialBoard.Close();
                 retour = "Le port " + comPort + " est déjà ouvert.";
             }
 
@@ -355,9 +351,14 @@ namespace DrariRix.Libraries
             string endOfFrame = "   ";
 
             _serialBoard.DiscardInBuffer();
-            // The first read throws on timeout because it is outside the try, which faults the
-            // task; it also discards a frame that may be partial.
-            temp = _serialBoard.ReadTo(endOfFrame);
+            // The first read discards a frame that may be partial; a timeout there is a gap like
+            // the ones below. The clock at that moment is the time before the first measure.
+            try
+            {
+                temp = _serialBoard.ReadTo(endOfFrame);
+            }
+            catch (TimeoutException) { }
+            donneesActuelles.TimeStamp = DateTime.Now;
 
             while (!_token.IsCancellationRequested)
             {
@@ -376,9 +377,9 @@ namespace DrariRix.Libraries
                 {
                     DateTime timestamp;
 
-                    // This is the last timestamp minus now, so it is normally negative and the 11
-                    // ms step is taken; the first measure starts from DateTime.MinValue.
-                    TimeSpan time = (donneesActuelles.TimeStamp - DateTime.Now);
+                    // The time since the last measure: between 10 and 15 ms the clock is used,
+                    // otherwise the measure is stamped 11 ms after the last one.
+                    TimeSpan time = (DateTime.Now - donneesActuelles.TimeStamp);
 
                     if ((time.TotalMilliseconds > 15) || (time.TotalMilliseconds < 10)){
                         timestamp = donneesActuelles.TimeStamp.AddMilliseconds(11);
@@ -388,8 +389,8 @@ namespace DrariRix.Libraries
                         timestamp = DateTime.Now;
                     }
 
-                    // No previous frame is passed, so bad hex characters in a valid frame are
-                    // kept, and long.Parse will throw and end the task.
+                    // No previous frame is passed, so a bad hex character in a valid frame reads
+                    // as 0.
                     donneesActuelles = new Measure(temp.ToCharArray(), timestamp);
                     aq.AddMeasure(donneesActuelles);
                     _measure = donneesActuelles;

@@ -151,7 +151,7 @@ namespace DrariRix.Libraries
                 StopDiscovery();
             }
 
-            if (_serialPortAdapter.IsOpen)
+            if (_serialPortAdapter != null && _serialPortAdapter.IsOpen)
             {
                 _serialPortAdapter.DataReceived -= dataReceivedHandler;
                 _serialPortAdapter.DiscardInBuffer();
@@ -190,9 +190,11 @@ namespace DrariRix.Libraries
         public void StopDiscovery()
         {
             // The flags are cleared first so callers see discovery as stopped even if the stop
-            // command cannot be sent.
+            // command cannot be sent, and the discovery handler is detached, so later bytes are
+            // left to the reads.
             _searchingForDevices = false;
             _discoveryTerminated = true;
+            _serialPortAdapter.DataReceived -= dataReceivedHandler;
 
             //Send command to stop discover procces
             SendData(_serialPortAdapter, BT_DEVICE_ENQUIRY_STOP);
@@ -214,7 +216,7 @@ namespace DrariRix.Libraries
 
             // Looks up the device by name in the list filled during discovery; if two devices
             // share a name, the first one is used.
-            BluetoothDevice = DeviceList.Find(d => d.Name == name);
+            BluetoothDevice = DeviceList?.Find(d => d.Name == name);
 
             #region OpenAPort
 
@@ -295,9 +297,9 @@ namespace DrariRix.Libraries
                         return msg;
                     }       
 
-                    // The loop also ends when timeout reaches 101, so this treats the attempt
-                    // limit as a failed connection and drops any half-open link.
-                    if (timeout >= 100)
+                    // The loop ends with timeout at 101 when no frame was valid, so this treats the
+                    // attempt limit as a failed connection and drops any half-open link.
+                    if (timeout > 100)
                     {
                         //Timeout trying to connect
                         msg = "Erreur de lecture : " + name;
@@ -388,9 +390,7 @@ namespace DrariRix.Libraries
 
                     outData[outData.Length - 1] = Convert.ToByte(checksum & 0x00FF); //Computing checksum
 
-                    SendData(_serialPortAdapter, outData);
-
-                    return true;
+                    return SendData(_serialPortAdapter, outData);
                 }
                 catch (Exception)
                 {
@@ -429,7 +429,7 @@ namespace DrariRix.Libraries
             if (raw[0] != 0xAA){ return null; }
 
             //verify that the length of the frame is compatible
-            int expectedLength = raw[2] + 8 * raw[1] + 4; //count also the sync, the LSB and MSB and de checksum bytes
+            int expectedLength = raw[2] + 256 * raw[1] + 4; //count also the sync, the LSB and MSB and de checksum bytes
             if (expectedLength != raw.Length) { return null;}
 
             //verify checksum
@@ -512,16 +512,18 @@ namespace DrariRix.Libraries
 
                 byte[] x = rxBuffer.ToArray();
                 synchroIndex = Array.IndexOf(x, Convert.ToByte(0xAA));
+                // Without a sync byte and its two length bytes, the bytes wait for more data.
+                if (synchroIndex < 0 || synchroIndex + 2 >= x.Length) { break; }
                 // Frame length is the 16-bit payload length plus 4 for sync, the two length bytes
                 // and the checksum: for example, length bytes 0x00, 0x02 give 6.
                 lengthTrame = x[synchroIndex + 2] + 256 * x[synchroIndex + 1] + 4;
 
-                if (lengthTrame <= rxBuffer.Count)
+                if (synchroIndex + lengthTrame <= rxBuffer.Count)
                 {    
                     
                     byte[] trame = new byte[lengthTrame];
 
-                    for (int i = 0; i < lengthTrame; i++)
+                    for (int i = 0; i < synchroIndex + lengthTrame; i++)
                     {
                         byte b = rxBuffer.Dequeue();
                         // Bytes in front of the sync byte are dequeued and dropped, so noise
@@ -683,7 +685,7 @@ namespace DrariRix.Libraries
                         while (ch != 0x9A)
                         {
                             //Remove already processed bytes 
-                            serialPort.Read(new byte[messageLength], 0, messageLength);
+                            for (int read = 0; read < messageLength; ) { read += serialPort.Read(new byte[messageLength], 0, messageLength - read); }
 
                             ch2 = serialPort.ReadByte();
                             ch3 = serialPort.ReadByte();
@@ -763,7 +765,7 @@ namespace DrariRix.Libraries
                         while (ch != 0x9A)
                         {
                             //Remove already processed bytes 
-                            serialPort.Read(new byte[messageLength], 0, messageLength);
+                            for (int read = 0; read < messageLength; ) { read += serialPort.Read(new byte[messageLength], 0, messageLength - read); }
 
                             ch2 = serialPort.ReadByte();
                             ch3 = serialPort.ReadByte();
@@ -938,7 +940,7 @@ namespace DrariRix.Libraries
                         {
                             lengthTrame = x[synchroIndex + 2] + 256 * x[synchroIndex + 1] + 4;
                         }
-                        if (lengthTrame <= rxBuffer.Count)
+                        if (synchroIndex + lengthTrame <= rxBuffer.Count)
                         {
 
                             byte[] trame = new byte[lengthTrame];
@@ -995,7 +997,7 @@ namespace DrariRix.Libraries
                 if (raw[0] != 0xAA) { return string.Empty; }
 
                 //verify that the length of the frame is compatible
-                int expectedLength = raw[2] + 8 * raw[1] + 4; //count also the sync, the LSB and MSB and de checksum bytes
+                int expectedLength = raw[2] + 256 * raw[1] + 4; //count also the sync, the LSB and MSB and de checksum bytes
                 if (expectedLength != raw.Length || raw[3] != 0x80 || raw[4] != 0x1F || raw[5] != 0x00) { return string.Empty; }
 
                 //verify checksum

@@ -64,6 +64,9 @@ namespace DrariRix.Tests
             Measure tooShort = new Measure("0001".ToCharArray(), DateTime.Now, previous);
             Assert.Equal(previous, tooShort.trame);
             Assert.Equal(0, new Measure("0001".ToCharArray(), DateTime.Now).angularRateZ);
+
+            // without a whole previous frame, the bad character reads as 0
+            Assert.Equal(-256 * 4000 / 65535d, new Measure(Frame("0001" + "0GFF" + Counts.Substring(8), 1, 2), DateTime.Now, "0001".ToCharArray()).angularRateX, 9);
         }
 
         [Fact]
@@ -79,6 +82,7 @@ namespace DrariRix.Tests
             Assert.False(Measure.IsRangeCorrect(frame, 1, 3));
             Assert.False(Measure.GetRanges(new char[0], out acc, out gyro));
             Assert.Equal(-1, acc);
+            Assert.False(Measure.GetRanges("0001".ToCharArray(), out acc, out gyro));
         }
     }
 
@@ -155,9 +159,9 @@ namespace DrariRix.Tests
     public class BluetoothDeviceTests
     {
         [Fact]
-        public void ACorruptedCharacterIsTakenFromThePreviousFrameAndTheRunGoesOn()
+        public void DiscoveryPassesNoiseAndACorruptedCharacterIsTakenFromThePreviousFrame()
         {
-            using (Devices devices = new Devices("--corrupt-at 4.5"))
+            using (Devices devices = new Devices("--corrupt-at 4.5 --noise"))
             {
                 BluetoothDevice device = new BluetoothDevice();
                 ManualResetEvent discovered = new ManualResetEvent(false);
@@ -172,7 +176,16 @@ namespace DrariRix.Tests
                 Thread.Sleep(500);
                 source.Cancel();
                 device.WaitForEndOfAcquisitionTask();
-                Measure[] run = device.GetAcquisition().Measures.ToArray();
+                Acquisition first = device.GetAcquisition();
+                Measure[] run = first.Measures.ToArray();
+
+                // a second run leaves the first one as it was
+                source = new CancellationTokenSource();
+                device.LaunchAcquisition(source.Token);
+                Thread.Sleep(300);
+                source.Cancel();
+                device.WaitForEndOfAcquisitionTask();
+                Assert.Equal(run, first.Measures);
                 device.Dispose();
 
                 int i = Array.FindIndex(run, m => new string(m.trame).Remove(5, 1) == corrupted.Remove(5, 1));
@@ -194,7 +207,10 @@ namespace DrariRix.Tests
                 string port = devices.Port("board");
                 Assert.Equal(new[] { port }, board.DeviceSearch());
                 Assert.Equal("Connecté avec succès au port " + port, board.OpenConnection(port));
+                Assert.Equal("Le port " + port + " est déjà ouvert.", board.OpenConnection(port));
+                Assert.True(board.IsConnected());
 
+                DateTime launched = DateTime.Now;
                 CancellationTokenSource source = new CancellationTokenSource();
                 board.LaunchAcquisition(source.Token);
                 Thread.Sleep(1000);
@@ -204,6 +220,7 @@ namespace DrariRix.Tests
                 board.Dispose();
 
                 Assert.InRange(run.Measures.Count, 50, 100);
+                Assert.InRange(run.GetStartingTime(), launched, launched.AddSeconds(1));
                 Waveform.Check(run.Measures);
                 Assert.True(run.Measures.All(m => m.accelerationScale == 8 && m.angularRateScale == 4000));
             }

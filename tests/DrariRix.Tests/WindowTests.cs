@@ -20,6 +20,7 @@ namespace DrariRix.Tests
         public void StartsWithBothChartsAndSaysTheAdaptorIsMissing()
         {
             Environment.SetEnvironmentVariable("STUB_SERIAL_PORTS", null);
+            new BluetoothDevice().Dispose();
             using (App app = new App())
             {
                 Assert.Equal("DrariRix", app.Do(() => app.Window.Text));
@@ -77,6 +78,19 @@ namespace DrariRix.Tests
             Assert.Equal(new object[] { "DN-0142", "DN-0157" }, App.Do(() => App.Get<ComboBox>("cbDevices").Items.Cast<object>().ToArray()));
             Assert.Contains("name DN-0157", _session.Devices.Lines);
             Assert.True(App.Do(() => App.Get<Button>("btConnectionControl").Enabled));
+        }
+
+        [Fact]
+        public void ConnectingDuringASearchStopsIt()
+        {
+            EnsureConnected(false);
+            App.Do(() => App.Get<Button>("btRefresh").PerformClick());
+            Wait.Until(() => App.Do(() => App.Get<Button>("btConnectionControl").Enabled), 10);
+            App.Do(() => App.Get<Button>("btConnectionControl").PerformClick());
+            Thread.Sleep(1000);
+            Assert.Equal("Connecté avec succès au module DN-0142", App.Status);
+            Assert.False(App.Do(() => App.Get<Button>("btRefresh").Enabled));
+            Assert.Contains("stop discovery", _session.Devices.Lines);
         }
 
         [Fact]
@@ -184,7 +198,7 @@ namespace DrariRix.Tests
         public void DragZoomsZoomSyncsAndOriginalZoomRestores()
         {
             EnsureAcquired();
-            ZoomAccelero(0.5, 1.0);
+            ZoomAccelero(App, 0.5, 1.0);
             Assert.True(App.Do(() => App.Get<Button>("btAdjust").Enabled));
             App.Do(() =>
             {
@@ -272,7 +286,7 @@ namespace DrariRix.Tests
         public void ExportsTheVisibleTimeRangeAndCurves()
         {
             EnsureAcquired();
-            ZoomAccelero(0.5, 1.0);
+            ZoomAccelero(App, 0.5, 1.0);
             App.Menu("_tsiGyroZoomSync");
             Wait.Until(() => App.Do(() => App.Get<TChart>("tChartGyro").Zoom.Zoomed), 10);
             App.Do(() => { App.Get<CheckBox>("cbAy").Checked = false; App.Get<CheckBox>("cbGx").Checked = false; });
@@ -328,12 +342,12 @@ namespace DrariRix.Tests
             App.Click(chart, x, App.Do(() => App.Get<TChart>(chart).Height / 2));
         }
 
-        private void ZoomAccelero(double from, double to)
+        internal static void ZoomAccelero(App app, double from, double to)
         {
-            TChart chart = App.Get<TChart>("tChartAccelero");
-            int x1 = App.Do(() => chart.Axes.Bottom.CalcXPosValue(from)), x2 = App.Do(() => chart.Axes.Bottom.CalcXPosValue(to));
-            int height = App.Do(() => chart.Height);
-            App.Drag("tChartAccelero", x1, height / 5, x2, height * 4 / 5);
+            TChart chart = app.Get<TChart>("tChartAccelero");
+            int x1 = app.Do(() => chart.Axes.Bottom.CalcXPosValue(from)), x2 = app.Do(() => chart.Axes.Bottom.CalcXPosValue(to));
+            int height = app.Do(() => chart.Height);
+            app.Drag("tChartAccelero", x1, height / 5, x2, height * 4 / 5);
         }
 
         private double Seconds(string label)
@@ -345,12 +359,6 @@ namespace DrariRix.Tests
         /// <summary>Picks an export in the combo (0 the selection, 1 the whole run) and saves it.</summary>
         private void Export(int choice, int format, string path)
         {
-            if (App.Do(() => App.Get<ComboBox>("cbExport").SelectedIndex) == choice)
-            {
-                App.Post(() => App.Get<ComboBox>("cbExport").SelectedIndex = 1 - choice);
-                App.SaveAs("saveFileDialog", 0, null);
-                App.WaitStatus("Export annulé", 10);
-            }
             App.Post(() => App.Get<ComboBox>("cbExport").SelectedIndex = choice);
             App.SaveAs("saveFileDialog", format, path);
             App.WaitStatus("Données exportées vers " + path, 30);
@@ -371,6 +379,47 @@ namespace DrariRix.Tests
                 app.WaitStatus("Connexion perdue avec le module. Veuillez sauvegarder l'acquisition en cours et redémarrer le logiciel", 20);
                 Assert.False(app.Do(() => app.Get<Button>("btStartStop").Enabled));
                 Assert.True(app.Do(() => app.Get<ComboBox>("cbExport").Enabled));
+            }
+        }
+
+        [Fact]
+        public void AModuleSilentAtTheStartLetsANewRunBeStarted()
+        {
+            using (Devices devices = new Devices("--lose-link-at 3.5"))
+            using (App app = new App())
+            {
+                app.WaitStatus("Recherche terminée", 30);
+                app.Do(() => app.Get<Button>("btConnectionControl").PerformClick());
+                Thread.Sleep(1500);
+                app.Post(() => app.Get<Button>("btStartStop").PerformClick());
+                Wait.Until(() => app.Get<bool>("_acquiring"), 10);
+                Wait.Until(() => !app.Get<bool>("_acquiring"), 10);
+            }
+        }
+    }
+
+    public class FirstRunTests
+    {
+        [Fact]
+        public void BeforeARunThereIsNothingToExportAndTheLiveRunZoomsInSync()
+        {
+            using (Devices devices = new Devices())
+            using (App app = new App())
+            {
+                app.WaitStatus("Recherche terminée", 30);
+                app.Do(() => app.Get<Button>("btConnectionControl").PerformClick());
+                app.Do(() => app.Get<Button>("btConnectionControl").PerformClick());
+                Assert.False(app.Do(() => app.Get<ComboBox>("cbExport").Enabled));
+
+                app.Do(() => app.Get<Button>("btConnectionControl").PerformClick());
+                app.Post(() => app.Get<Button>("btStartStop").PerformClick());
+                app.WaitStatus("Temps écoulé : 0 min 2 s", 10);
+                WindowWithDevicesTests.ZoomAccelero(app, 0.5, 1.0);
+                app.Menu("_tsiGyroZoomSync");
+                Wait.Until(() => app.Do(() => app.Get<TChart>("tChartGyro").Zoom.Zoomed), 10);
+                Assert.Equal(app.Do(() => app.Get<TChart>("tChartAccelero").Axes.Bottom.Maximum), app.Do(() => app.Get<TChart>("tChartGyro").Axes.Bottom.Maximum), 2);
+                app.Post(() => app.Get<Button>("btStartStop").PerformClick());
+                app.WaitStatus("L'acquisition a duré : ", 10);
             }
         }
     }

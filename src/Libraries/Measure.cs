@@ -213,8 +213,8 @@ namespace DrariRix.Libraries
         {
             // The low two bits of the last character carry the gyro range index and the next two
             // bits the accelerometer index, so an accelerometer index of 2 must read as 8 in that
-            // mask.
-            if ((Convert.ToByte(trame[24]) & Convert.ToByte(3)) == rangeIndexGyro &&
+            // mask. A frame shorter than 25 characters has no range character.
+            if (trame.Length > 24 && (Convert.ToByte(trame[24]) & Convert.ToByte(3)) == rangeIndexGyro &&
                  (Convert.ToByte(trame[24]) & Convert.ToByte(12)) == rangeIndexAccelero * 4)
             {
                 return true;

@@ -83,6 +83,7 @@ namespace DrariRix.Tests
             Assert.False(Measure.GetRanges(new char[0], out acc, out gyro));
             Assert.Equal(-1, acc);
             Assert.False(Measure.GetRanges("0001".ToCharArray(), out acc, out gyro));
+            Assert.False(Measure.IsRangeCorrect("0001".ToCharArray(), 0, 0));
         }
     }
 

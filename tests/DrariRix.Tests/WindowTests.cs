@@ -417,7 +417,7 @@ namespace DrariRix.Tests
                 WindowWithDevicesTests.ZoomAccelero(app, 0.5, 1.0);
                 app.Menu("_tsiGyroZoomSync");
                 Wait.Until(() => app.Do(() => app.Get<TChart>("tChartGyro").Zoom.Zoomed), 10);
-                Assert.Equal(app.Do(() => app.Get<TChart>("tChartAccelero").Axes.Bottom.Maximum), app.Do(() => app.Get<TChart>("tChartGyro").Axes.Bottom.Maximum), 2);
+                Assert.Equal(app.Do(() => app.Get<TChart>("tChartAccelero").Axes.Bottom.Maximum), app.Do(() => app.Get<TChart>("tChartGyro").Axes.Bottom.Maximum), 0.02);
                 app.Post(() => app.Get<Button>("btStartStop").PerformClick());
                 app.WaitStatus("L'acquisition a duré : ", 10);
             }

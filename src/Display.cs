@@ -24,9 +24,9 @@ namespace DrariRix
     public class Display : Form
     {
         EventHandler<DataReceivedEventArgs>
-            dataReceivedEventArgs;
+            dataReceivedEventHandler;
         EventHandler<EndOfDiscoveryEventArgs>
-            endOfDicoveryEventHandler;
+            endOfDiscoveryEventHandler;
 
         #region attributes
         /// <summary>
@@ -88,7 +88,7 @@ namespace DrariRix
 
         #endregion
 
-        #region contructors
+        #region constructors
 
         public Display()
         {
@@ -183,9 +183,9 @@ namespace DrariRix
 
             // The left axes are manual because the code sets their limits from the data. The
             // bottom axes follow the data automatically.
-            tChartAccelero.Axes.Left.Automatic = false; ;
+            tChartAccelero.Axes.Left.Automatic = false;
             tChartAccelero.Axes.Bottom.Automatic = true;
-            tChartGyro.Axes.Left.Automatic = false; ;
+            tChartGyro.Axes.Left.Automatic = false;
             tChartGyro.Axes.Bottom.Automatic = true;
 
             tChartAccelero.Series.Add(_flAcceleroX);
@@ -218,20 +218,20 @@ namespace DrariRix
             tChartAccelero.Axes.Left.MinorGrid.Visible = false;
             tChartAccelero.Axes.Left.Grid.Transparency = 50;
             tChartAccelero.Axes.Left.Grid.Color = System.Drawing.Color.FromArgb(169, 169, 169);
-            tChartAccelero.Axes.Left.TicksInner.Transparency = 50; ;
+            tChartAccelero.Axes.Left.TicksInner.Transparency = 50;
             tChartAccelero.Axes.Left.Ticks.Transparency = 50;
 
-            tChartGyro.Axes.Bottom.Labels.Visible = true; ;
+            tChartGyro.Axes.Bottom.Labels.Visible = true;
             tChartGyro.Axes.Bottom.MinorGrid.Visible = false;
             tChartGyro.Axes.Bottom.Grid.Transparency = 50;
             tChartGyro.Axes.Bottom.Grid.Color = System.Drawing.Color.FromArgb(169, 169, 169);
-            tChartGyro.Axes.Bottom.TicksInner.Transparency = 50; ;
+            tChartGyro.Axes.Bottom.TicksInner.Transparency = 50;
             tChartGyro.Axes.Bottom.Ticks.Transparency = 50;
 
             tChartGyro.Axes.Left.MinorGrid.Visible = false;
             tChartGyro.Axes.Left.Grid.Transparency = 50;
             tChartGyro.Axes.Left.Grid.Color = System.Drawing.Color.FromArgb(169, 169, 169);
-            tChartGyro.Axes.Left.TicksInner.Transparency = 50; ;
+            tChartGyro.Axes.Left.TicksInner.Transparency = 50;
             tChartGyro.Axes.Left.Ticks.Transparency = 50;
 
 
@@ -456,8 +456,8 @@ namespace DrariRix
             // Scan Devices & Load available devices to list
             try
             {
-                dataReceivedEventArgs = new EventHandler<DataReceivedEventArgs>(onDataReceived);
-                endOfDicoveryEventHandler = new EventHandler<EndOfDiscoveryEventArgs>(onEndOfDeviceDiscovery);
+                dataReceivedEventHandler = new EventHandler<DataReceivedEventArgs>(onDataReceived);
+                endOfDiscoveryEventHandler = new EventHandler<EndOfDiscoveryEventArgs>(onEndOfDeviceDiscovery);
                 DeviceScan();
                 _device.ConnexionLostEventHandler += onConnexionLost;
                 _device.AcquisitionCompletedEventHandler += onAcquisitionCompleted;
@@ -781,7 +781,6 @@ namespace DrariRix
                     return;
                 }
             }
-            DateTime debutProgramme = DateTime.Now;
             Measure measure;
             TimeSpan delay;
             DateTime startTime;
@@ -789,10 +788,10 @@ namespace DrariRix
             // The maximum starts at 0, so the top of the axis never drops below 0. The minimum
             // starts at 128, so the first real sample replaces it. Both values only widen during
             // the run, so the vertical axes never shrink while recording.
-            double _yAccMax = 0;
-            double _yAccMin = 128;
-            double _yRateMax = 0;
-            double _yRateMin = 128;
+            double yAccMax = 0;
+            double yAccMin = 128;
+            double yRateMax = 0;
+            double yRateMin = 128;
 
             // The first measure fixes the time origin, so every later point is plotted relative to
             // it and the first point sits at x = 0. The plotted measures are kept in _acquisition,
@@ -813,16 +812,16 @@ namespace DrariRix
             _flAcceleroY.Add(delay.TotalMilliseconds, measure.accY, Color.Green);
             _flAcceleroZ.Add(delay.TotalMilliseconds, measure.accZ, Color.Blue);
 
-            _yRateMax = Math.Max(Math.Max(Math.Max(measure.angularRateX, measure.angularRateY), measure.angularRateZ), _yRateMax);
+            yRateMax = Math.Max(Math.Max(Math.Max(measure.angularRateX, measure.angularRateY), measure.angularRateZ), yRateMax);
             // Adds a 10% margin of the magnitude beyond the extreme. For example, a maximum of 2.0
             // gives a limit of 2.2, and a minimum of -1.5 gives -1.65.
-            tChartGyro.Axes.Left.Maximum = _yRateMax + (Math.Abs(_yRateMax)) * 0.1;
-            _yRateMin = Math.Min(Math.Min(Math.Min(measure.angularRateX, measure.angularRateY), measure.angularRateZ), _yRateMin);
-            tChartGyro.Axes.Left.Minimum = _yRateMin - (Math.Abs(_yRateMin)) * 0.1;
-            _yAccMax = Math.Max(Math.Max(Math.Max(measure.accX, measure.accY), measure.accZ), _yAccMax);
-            tChartAccelero.Axes.Left.Maximum = _yAccMax + (Math.Abs(_yAccMax)) * 0.1;
-            _yAccMin = Math.Min(Math.Min(Math.Min(measure.accX, measure.accY), measure.accZ), _yAccMin);
-            tChartAccelero.Axes.Left.Minimum = _yAccMin - (Math.Abs(_yAccMin)) * 0.1;
+            tChartGyro.Axes.Left.Maximum = yRateMax + (Math.Abs(yRateMax)) * 0.1;
+            yRateMin = Math.Min(Math.Min(Math.Min(measure.angularRateX, measure.angularRateY), measure.angularRateZ), yRateMin);
+            tChartGyro.Axes.Left.Minimum = yRateMin - (Math.Abs(yRateMin)) * 0.1;
+            yAccMax = Math.Max(Math.Max(Math.Max(measure.accX, measure.accY), measure.accZ), yAccMax);
+            tChartAccelero.Axes.Left.Maximum = yAccMax + (Math.Abs(yAccMax)) * 0.1;
+            yAccMin = Math.Min(Math.Min(Math.Min(measure.accX, measure.accY), measure.accZ), yAccMin);
+            tChartAccelero.Axes.Left.Minimum = yAccMin - (Math.Abs(yAccMin)) * 0.1;
             tChartGyro.AutoRepaint = true;
             tChartAccelero.AutoRepaint = true;
             tChartGyro.Refresh();
@@ -830,7 +829,6 @@ namespace DrariRix
 
             while (_device.IsAcquiring() && !token.IsCancellationRequested)
             {
-                delay = DateTime.Now - debutProgramme;
                 measure = _device.GetMeasure();
                 _acquisition.AddMeasure(measure);
                 delay = measure.TimeStamp - startTime;
@@ -846,20 +844,19 @@ namespace DrariRix
                 _flAcceleroY.Add(delay.TotalMilliseconds / 1000.0, measure.accY, Color.Green);
                 _flAcceleroZ.Add(delay.TotalMilliseconds / 1000.0, measure.accZ, Color.Blue);
 
-                _yRateMax = Math.Max(Math.Max(Math.Max(measure.angularRateX, measure.angularRateY), measure.angularRateZ), _yRateMax);
-                tChartGyro.Axes.Left.Maximum = _yRateMax + (Math.Abs(_yRateMax)) * 0.1;
-                _yRateMin = Math.Min(Math.Min(Math.Min(measure.angularRateX, measure.angularRateY), measure.angularRateZ), _yRateMin);
-                tChartGyro.Axes.Left.Minimum = _yRateMin - (Math.Abs(_yRateMin)) * 0.1;
-                _yAccMax = Math.Max(Math.Max(Math.Max(measure.accX, measure.accY), measure.accZ), _yAccMax);
-                tChartAccelero.Axes.Left.Maximum = _yAccMax + (Math.Abs(_yAccMax)) * 0.1;
-                _yAccMin = Math.Min(Math.Min(Math.Min(measure.accX, measure.accY), measure.accZ), _yAccMin);
-                tChartAccelero.Axes.Left.Minimum = _yAccMin - (Math.Abs(_yAccMin)) * 0.1;
+                yRateMax = Math.Max(Math.Max(Math.Max(measure.angularRateX, measure.angularRateY), measure.angularRateZ), yRateMax);
+                tChartGyro.Axes.Left.Maximum = yRateMax + (Math.Abs(yRateMax)) * 0.1;
+                yRateMin = Math.Min(Math.Min(Math.Min(measure.angularRateX, measure.angularRateY), measure.angularRateZ), yRateMin);
+                tChartGyro.Axes.Left.Minimum = yRateMin - (Math.Abs(yRateMin)) * 0.1;
+                yAccMax = Math.Max(Math.Max(Math.Max(measure.accX, measure.accY), measure.accZ), yAccMax);
+                tChartAccelero.Axes.Left.Maximum = yAccMax + (Math.Abs(yAccMax)) * 0.1;
+                yAccMin = Math.Min(Math.Min(Math.Min(measure.accX, measure.accY), measure.accZ), yAccMin);
+                tChartAccelero.Axes.Left.Minimum = yAccMin - (Math.Abs(yAccMin)) * 0.1;
                 tChartGyro.AutoRepaint = true;
                 tChartAccelero.AutoRepaint = true;
                 tChartGyro.Refresh();
                 tChartAccelero.Refresh();
 
-                debutProgramme = DateTime.Now;
                 // Shows the elapsed time of the latest sample, split into minutes, seconds and
                 // milliseconds.
                 tsStatusLabel.Text = "Temps écoulé : " + delay.Minutes.ToString() + " min " + delay.Seconds.ToString() + " s " + delay.Milliseconds.ToString() + " ms";
@@ -1878,8 +1875,8 @@ namespace DrariRix
             // Subscribes before starting the search, so results that arrive early are not missed.
             if (_device.IsAdaptorConnected())
             {
-                _device._btAdaptor.DataReceivedEventHandler += dataReceivedEventArgs;
-                _device._btAdaptor.EndOfDiscoveryEventHandler += endOfDicoveryEventHandler;
+                _device._btAdaptor.DataReceivedEventHandler += dataReceivedEventHandler;
+                _device._btAdaptor.EndOfDiscoveryEventHandler += endOfDiscoveryEventHandler;
                 _device.DeviceSearch();
                 cbDevices.Items.Clear();
             }
@@ -1892,7 +1889,7 @@ namespace DrariRix
 
         private bool SetMeasureRangesConfiguration()
         {
-            return _device.SetMeasureRangesConfiguration((int)cbRangeAccelero.SelectedIndex, (int)cbRangeGyro.SelectedIndex);
+            return _device.SetMeasureRangesConfiguration(cbRangeAccelero.SelectedIndex, cbRangeGyro.SelectedIndex);
         }
 
         /// <summary>
@@ -2117,8 +2114,8 @@ namespace DrariRix
             // The discovery handlers are detached here and attached again by DeviceScan. Each scan
             // therefore has exactly one subscription, and repeated refreshes do not stack
             // handlers.
-            _device._btAdaptor.DataReceivedEventHandler -= dataReceivedEventArgs;
-            _device._btAdaptor.EndOfDiscoveryEventHandler -= endOfDicoveryEventHandler;
+            _device._btAdaptor.DataReceivedEventHandler -= dataReceivedEventHandler;
+            _device._btAdaptor.EndOfDiscoveryEventHandler -= endOfDiscoveryEventHandler;
             btRefresh.Enabled = true;
 
         }
@@ -2132,19 +2129,18 @@ namespace DrariRix
         {
             // _bmpPrint is captured by the print menu handler just before printing, and this event
             // only reads it.
-            Image imageTemp = _bmpPrint;
             System.Drawing.Rectangle rectImage = e.MarginBounds;
-            if ((double)imageTemp.Width / (double)imageTemp.Height > (double)rectImage.Width / (double)rectImage.Height)
+            if ((double)_bmpPrint.Width / (double)_bmpPrint.Height > (double)rectImage.Width / (double)rectImage.Height)
             {
-                rectImage.Height = (int)((double)imageTemp.Height / (double)imageTemp.Width * rectImage.Width);
+                rectImage.Height = (int)((double)_bmpPrint.Height / (double)_bmpPrint.Width * rectImage.Width);
             }
             else
             {
-                rectImage.Width = (int)((double)imageTemp.Width / (double)imageTemp.Height * rectImage.Height);
+                rectImage.Width = (int)((double)_bmpPrint.Width / (double)_bmpPrint.Height * rectImage.Height);
             }
             e.Graphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
             e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            e.Graphics.DrawImage(imageTemp, rectImage);
+            e.Graphics.DrawImage(_bmpPrint, rectImage);
         }
 
         #region Component Designer generated code

@@ -14,7 +14,7 @@ namespace DrariRix.Libraries
     {
         #region Event Handling
         /// <summary>
-        /// Raised by OnInvalideFormat, which nothing in this class calls.
+        /// Raised by OnInvalidFormat, which nothing in this class calls.
         /// </summary>
         public event EventHandler InvalidFormatEventHandler;
         public event EventHandler ConnexionLostEventHandler;
@@ -142,7 +142,7 @@ namespace DrariRix.Libraries
                 if (_btAdaptor.SendDataToDevice((byte)(240 + (rangeIndexAccelero * 4) + rangeIndexGyro)) == true)
                 {
                     // Gives the device time to apply the command before its frames are read back.
-                    Thread.Sleep(20); ;
+                    Thread.Sleep(20);
                     try
                     {
                         _btAdaptor.GetLastTrame();// empty the input buffer
@@ -256,13 +256,7 @@ namespace DrariRix.Libraries
         */
         public Measure GetMeasure()
         {
-            Measure measure = null;
-            if (_measure != null)
-            {
-                measure = _measure;
-            }
-
-            return measure;
+            return _measure;
         }
 
         /**
@@ -459,7 +453,7 @@ namespace DrariRix.Libraries
                 handler(this, e);
             }
         }
-        protected virtual void OnInvalideFormat(EventArgs e)
+        protected virtual void OnInvalidFormat(EventArgs e)
         {
             EventHandler handler = InvalidFormatEventHandler;
             if (handler != null)

@@ -232,19 +232,19 @@ namespace DrariRix.Libraries
             {
 
                 //Send Connect command with the Bluetooth address received
-                byte[] framme = new byte[11];
-                BT_DEVICE_CONNECT.CopyTo(framme, 0);
-                BluetoothDevice.Address.CopyTo(framme, BT_DEVICE_CONNECT.Length);
+                byte[] trame = new byte[11];
+                BT_DEVICE_CONNECT.CopyTo(trame, 0);
+                BluetoothDevice.Address.CopyTo(trame, BT_DEVICE_CONNECT.Length);
 
                 // Checksum is 256 minus the sum of bytes 1 to 9, keeping only the low byte; the
                 // leading 0xAA is left out. For example, a sum of 304 gives -48, and -48 & 0xFF =
                 // 208 (0xD0).
                 int checksum = 256;
-                for (int i = 1; i <= 9; i++) { checksum -= framme[i]; }
+                for (int i = 1; i <= 9; i++) { checksum -= trame[i]; }
 
-                framme[10] = Convert.ToByte(checksum & 0x00FF); //Computing checksum
+                trame[10] = Convert.ToByte(checksum & 0x00FF); //Computing checksum
 
-                if (SendData(_serialPortAdapter, framme))
+                if (SendData(_serialPortAdapter, trame))
                 {
 
                     // Fixed wait before polling gives the module time to link up and start
@@ -828,22 +828,20 @@ namespace DrariRix.Libraries
                 {
 
                     //Send Connect command with the Bluetooth address received
-                    byte[] framme = new byte[11];
-                    BT_DEVICE_CONNECT.CopyTo(framme, 0);
-                    device.Address.CopyTo(framme, BT_DEVICE_CONNECT.Length);
+                    byte[] trame = new byte[11];
+                    BT_DEVICE_CONNECT.CopyTo(trame, 0);
+                    device.Address.CopyTo(trame, BT_DEVICE_CONNECT.Length);
 
                     int checksum = 256;
-                    for (int i = 1; i <= 9; i++) { checksum -= framme[i]; }
+                    for (int i = 1; i <= 9; i++) { checksum -= trame[i]; }
 
-                    framme[10] = Convert.ToByte(checksum & 0x00FF); //Computing checksum
+                    trame[10] = Convert.ToByte(checksum & 0x00FF); //Computing checksum
 
-                    if (SendData(_serialPortAdapter, framme))
+                    if (SendData(_serialPortAdapter, trame))
                     {
 
                         System.Threading.Thread.Sleep(3000); //wait for the connexion 
                         int timeout = 0; //timeout to wait
-                        byte[] trameBtDeviceGetDeviceName = new byte[5];
-                        BT_DEVICE_GET_DEVICE_NAME.CopyTo(trameBtDeviceGetDeviceName, 0);
 
                         try
                         {
@@ -853,7 +851,7 @@ namespace DrariRix.Libraries
                             {
                                 if (timeout % 20 == 0)
                                 {
-                                    SendData(_serialPortAdapter, trameBtDeviceGetDeviceName);
+                                    SendData(_serialPortAdapter, BT_DEVICE_GET_DEVICE_NAME);
                                 }       
                                 try
                             {
@@ -932,14 +930,6 @@ namespace DrariRix.Libraries
                     if ( synchroIndex >=0 && synchroIndex < x.Length + 2)
                     {
                         lengthTrame = x[synchroIndex + 2] + 256 * x[synchroIndex + 1] + 4;       
-                        if (x[synchroIndex + 1] > 127)
-                        {
-                            lengthTrame = x[synchroIndex + 2] + 256 * x[synchroIndex + 1] + 4;
-                        }
-                        if (lengthTrame == 13)
-                        {
-                            lengthTrame = x[synchroIndex + 2] + 256 * x[synchroIndex + 1] + 4;
-                        }
                         if (synchroIndex + lengthTrame <= rxBuffer.Count)
                         {
 
@@ -1031,7 +1021,7 @@ namespace DrariRix.Libraries
 
         //EVENT METHODS
 
-        #region EventsMehods
+        #region EventsMethods
 
         protected virtual void OnDataReceived(DataReceivedEventArgs e)
         {
@@ -1075,7 +1065,7 @@ namespace DrariRix.Libraries
             }
         }
 
-        protected virtual void OnInvalideFormat(EventArgs e)
+        protected virtual void OnInvalidFormat(EventArgs e)
         {
             EventHandler handler = InvalidFormatEventHandler;
             if (handler != null)
@@ -1092,7 +1082,7 @@ namespace DrariRix.Libraries
                 handler(this, e); //fire the event
             }
         }
-        #endregion //EventsMehods
+        #endregion //EventsMethods
 
         #region DataStructure
 

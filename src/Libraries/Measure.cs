@@ -214,8 +214,8 @@ namespace DrariRix.Libraries
             // The low two bits of the last character carry the gyro range index and the next two
             // bits the accelerometer index, so an accelerometer index of 2 must read as 8 in that
             // mask. A frame shorter than 25 characters has no range character.
-            if (trame.Length > 24 && (Convert.ToByte(trame[24]) & Convert.ToByte(3)) == rangeIndexGyro &&
-                 (Convert.ToByte(trame[24]) & Convert.ToByte(12)) == rangeIndexAccelero * 4)
+            if (trame.Length > 24 && (Convert.ToByte(trame[24]) & 3) == rangeIndexGyro &&
+                 (Convert.ToByte(trame[24]) & 12) == rangeIndexAccelero * 4)
             {
                 return true;
             }
@@ -235,18 +235,18 @@ namespace DrariRix.Libraries
             if (trame.Length > 24) {
                 // Gyro code 3 is mapped to index 2, matching the tables where 2 and 3 give the
                 // same 4000 scale.
-                if ((Convert.ToByte(trame[24]) & Convert.ToByte(3)) == 3)
+                if ((Convert.ToByte(trame[24]) & 3) == 3)
                 {
                     rangeIndexGyro = 2;
                 }
                 else
                 {
-                    rangeIndexGyro = (Convert.ToByte(trame[24]) & Convert.ToByte(3));
+                    rangeIndexGyro = (Convert.ToByte(trame[24]) & 3);
                 }
 
                 // Bits 2 and 3 shifted down give 0 to 3. For example, a character of 0x3B gives
                 // 0x3B & 12 = 8, and 8 / 4 = 2.
-                rangeIndexAccelero = ((Convert.ToByte(trame[24]) & Convert.ToByte(12)) / 4);
+                rangeIndexAccelero = ((Convert.ToByte(trame[24]) & 12) / 4);
                 return true;
             }
 
@@ -270,7 +270,7 @@ namespace DrariRix.Libraries
             if (IsLayoutValid(trame))
             {
                 // recupération des données de calibrage
-                if (!angularRateScales.TryGetValue(Convert.ToByte(trame[24]) & Convert.ToByte(3), out this.angularRateScale))
+                if (!angularRateScales.TryGetValue(Convert.ToByte(trame[24]) & 3, out this.angularRateScale))
                 {
                     angularRateScales.TryGetValue(2, out this.angularRateScale);
                 }
@@ -279,7 +279,7 @@ namespace DrariRix.Libraries
                 // °/s per count.
                 this.angularRateSensitivity = this.angularRateScale / 65535d;
 
-                if (!accelerationScales.TryGetValue((Convert.ToByte(trame[24]) & Convert.ToByte(12)) >> 2, out this.accelerationScale))
+                if (!accelerationScales.TryGetValue((Convert.ToByte(trame[24]) & 12) >> 2, out this.accelerationScale))
                 {
                     accelerationScales.TryGetValue(1, out this.accelerationScale);
                 }
@@ -351,9 +351,7 @@ namespace DrariRix.Libraries
         /// <param name="timeStamp">Timestamp voulu.</param>
         public void SetTime(DateTime timeStamp)
         {
-            DateTime datetemp = new DateTime();
-            datetemp = timeStamp;
-            this._timeStamp = datetemp;
+            this._timeStamp = timeStamp;
         }
         
         /// <summary>

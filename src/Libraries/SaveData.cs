@@ -37,12 +37,12 @@ namespace DrariRix.Libraries
 						// 8, 16 and 32 select omega x, y and z. Columns follow that order.
 						// Convert.ToByte throws for values outside 0..255, which ends here as a
 						// false return.
-						if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += "\tAcceleration x ";		// 15 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += "\tAcceleration y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += "\tAcceleration z ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += "\tOmega x ";		// 9 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += "\tOmega y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += "\tOmega z ";
+						if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += "\tAcceleration x ";		// 15 characters
+						if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += "\tAcceleration y ";
+						if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += "\tAcceleration z ";
+						if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += "\tOmega x ";		// 9 characters
+						if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += "\tOmega y ";
+						if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += "\tOmega z ";
 						writer.Write(strCurrentLine + "\r\n");
 
 						long lElapsedMicroSec;
@@ -66,12 +66,12 @@ namespace DrariRix.Libraries
 							strCurrentLine = System.Math.Floor((decimal)lElapsedMicroSec / 1000000).ToString() + "," + strMicro
 								+ Math.Round((decimal)((lElapsedMicroSec % 1000000)/100)).ToString();
 
-							if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += "\t" + mes.accX.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += "\t" + mes.accY.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += "\t" + mes.accZ.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += "\t" + mes.angularRateX.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += "\t" + mes.angularRateY.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += "\t" + mes.angularRateZ.ToString();
+							if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += "\t" + mes.accX.ToString();
+							if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += "\t" + mes.accY.ToString();
+							if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += "\t" + mes.accZ.ToString();
+							if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += "\t" + mes.angularRateX.ToString();
+							if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += "\t" + mes.angularRateY.ToString();
+							if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += "\t" + mes.angularRateZ.ToString();
 							writer.Write(strCurrentLine + "\r\n");
 						}
 
@@ -140,23 +140,23 @@ namespace DrariRix.Libraries
 				// Only selected channels get a column, so columns stay contiguous. With channels =
 				// 9, acceleration x goes in B and omega x in C.
 				col = 2;
-				if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) {WriteNumber(ws, row, col, mes.accX);col++;}
-				if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) {WriteNumber(ws, row, col, mes.accY);col++;}
-				if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) {WriteNumber(ws, row, col, mes.accZ);col++;}
-				if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) {WriteNumber(ws, row, col, mes.angularRateX);col++;}
-				if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) {WriteNumber(ws, row, col, mes.angularRateY);col++;}
-				if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) {WriteNumber(ws, row, col, mes.angularRateZ);}
+				if ((Convert.ToByte(channels) & 1)==1) {WriteNumber(ws, row, col, mes.accX);col++;}
+				if ((Convert.ToByte(channels) & 2)==2) {WriteNumber(ws, row, col, mes.accY);col++;}
+				if ((Convert.ToByte(channels) & 4)==4) {WriteNumber(ws, row, col, mes.accZ);col++;}
+				if ((Convert.ToByte(channels) & 8)==8) {WriteNumber(ws, row, col, mes.angularRateX);col++;}
+				if ((Convert.ToByte(channels) & 16)==16) {WriteNumber(ws, row, col, mes.angularRateY);col++;}
+				if ((Convert.ToByte(channels) & 32)==32) {WriteNumber(ws, row, col, mes.angularRateZ);}
 				row++;
 			}
 
 			// Autofit columns of the last sheet
 			col = 2;
-			if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) {ws.AutoFitColumn(col);col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) {ws.AutoFitColumn(col);col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) {ws.AutoFitColumn(col);col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) {ws.AutoFitColumn(col);col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) {ws.AutoFitColumn(col);col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) {ws.AutoFitColumn(col);}
+			if ((Convert.ToByte(channels) & 1)==1) {ws.AutoFitColumn(col);col++;}
+			if ((Convert.ToByte(channels) & 2)==2) {ws.AutoFitColumn(col);col++;}
+			if ((Convert.ToByte(channels) & 4)==4) {ws.AutoFitColumn(col);col++;}
+			if ((Convert.ToByte(channels) & 8)==8) {ws.AutoFitColumn(col);col++;}
+			if ((Convert.ToByte(channels) & 16)==16) {ws.AutoFitColumn(col);col++;}
+			if ((Convert.ToByte(channels) & 32)==32) {ws.AutoFitColumn(col);}
 
 			wb.SaveToFile(filename, version);
 			return true;
@@ -170,12 +170,12 @@ namespace DrariRix.Libraries
 		{
 			ws.Range["A1"].Value = "Time elapsed";
 			int col = 2;
-			if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) {ws.Range[1, col].Value = "Acceleration x";col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) {ws.Range[1, col].Value = "Acceleration y";col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) {ws.Range[1, col].Value = "Acceleration z";col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) {ws.Range[1, col].Value = "Omega x";col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) {ws.Range[1, col].Value = "Omega y";col++;}
-			if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) {ws.Range[1, col].Value = "Omega z";}
+			if ((Convert.ToByte(channels) & 1)==1) {ws.Range[1, col].Value = "Acceleration x";col++;}
+			if ((Convert.ToByte(channels) & 2)==2) {ws.Range[1, col].Value = "Acceleration y";col++;}
+			if ((Convert.ToByte(channels) & 4)==4) {ws.Range[1, col].Value = "Acceleration z";col++;}
+			if ((Convert.ToByte(channels) & 8)==8) {ws.Range[1, col].Value = "Omega x";col++;}
+			if ((Convert.ToByte(channels) & 16)==16) {ws.Range[1, col].Value = "Omega y";col++;}
+			if ((Convert.ToByte(channels) & 32)==32) {ws.Range[1, col].Value = "Omega z";}
 		}
 
 		private static void WriteNumber(Worksheet ws, int row, int col, double value)
@@ -201,12 +201,12 @@ namespace DrariRix.Libraries
                         string strCurrentLine;
 
                         strCurrentLine = @"Time elapsed ";	// 13 characters;
-						if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += ",Acceleration x ";		// 15 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += ",Acceleration y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += ",Acceleration z ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += ",Omega x ";		// 9 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += ",Omega y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += ",Omega z ";
+						if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += ",Acceleration x ";		// 15 characters
+						if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += ",Acceleration y ";
+						if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += ",Acceleration z ";
+						if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += ",Omega x ";		// 9 characters
+						if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += ",Omega y ";
+						if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += ",Omega z ";
 						writer.Write(strCurrentLine + "\r\n");
 
 						long lElapsedMicroSec;
@@ -225,12 +225,12 @@ namespace DrariRix.Libraries
 
 							// Replace turns a culture's decimal comma into a point before the
 							// comma separator is added.
-							if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += "," + mes.accX.ToString().Replace(",",".");
-							if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += "," + mes.accY.ToString().Replace(",",".");
-							if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += "," + mes.accZ.ToString().Replace(",",".");
-							if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += "," + mes.angularRateX.ToString().Replace(",",".");
-							if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += "," + mes.angularRateY.ToString().Replace(",",".");
-							if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += "," + mes.angularRateZ.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += "," + mes.accX.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += "," + mes.accY.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += "," + mes.accZ.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += "," + mes.angularRateX.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += "," + mes.angularRateY.ToString().Replace(",",".");
+							if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += "," + mes.angularRateZ.ToString().Replace(",",".");
 							writer.Write(strCurrentLine + "\r\n");
 						}
 
@@ -261,12 +261,12 @@ namespace DrariRix.Libraries
                         string strCurrentLine;
 
                         strCurrentLine = @"Time elapsed ";	// 13 characters;
-						if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += ";Acceleration x ";		// 15 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += ";Acceleration y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += ";Acceleration z ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += ";Omega x ";		// 9 characters
-						if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += ";Omega y ";
-						if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += ";Omega z ";
+						if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += ";Acceleration x ";		// 15 characters
+						if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += ";Acceleration y ";
+						if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += ";Acceleration z ";
+						if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += ";Omega x ";		// 9 characters
+						if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += ";Omega y ";
+						if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += ";Omega z ";
 						writer.Write(strCurrentLine + "\r\n");
 
 						long lElapsedMicroSec;
@@ -283,12 +283,12 @@ namespace DrariRix.Libraries
 							strCurrentLine = System.Math.Floor((decimal)lElapsedMicroSec / 1000000).ToString() + "," + strMicro
 								+ Math.Round((decimal)((lElapsedMicroSec % 1000000)/100)).ToString();
 
-							if ((Convert.ToByte(channels) & Convert.ToByte(1))==1) strCurrentLine += ";" + mes.accX.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(2))==2) strCurrentLine += ";" + mes.accY.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(4))==4) strCurrentLine += ";" + mes.accZ.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(8))==8) strCurrentLine += ";" + mes.angularRateX.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(16))==16) strCurrentLine += ";" + mes.angularRateY.ToString();
-							if ((Convert.ToByte(channels) & Convert.ToByte(32))==32) strCurrentLine += ";" + mes.angularRateZ.ToString();
+							if ((Convert.ToByte(channels) & 1)==1) strCurrentLine += ";" + mes.accX.ToString();
+							if ((Convert.ToByte(channels) & 2)==2) strCurrentLine += ";" + mes.accY.ToString();
+							if ((Convert.ToByte(channels) & 4)==4) strCurrentLine += ";" + mes.accZ.ToString();
+							if ((Convert.ToByte(channels) & 8)==8) strCurrentLine += ";" + mes.angularRateX.ToString();
+							if ((Convert.ToByte(channels) & 16)==16) strCurrentLine += ";" + mes.angularRateY.ToString();
+							if ((Convert.ToByte(channels) & 32)==32) strCurrentLine += ";" + mes.angularRateZ.ToString();
 							writer.Write(strCurrentLine + "\r\n");
 						}
 

@@ -82,11 +82,8 @@ namespace DrariRix.Libraries
         */
         public void AddMeasure(Measure measure)
         {
-            Measure temp = new Measure();
-            temp = measure;
-            
             // The list keeps the caller's instance, so later changes to that measure show up here.
-            _measures.Add(temp);            
+            _measures.Add(measure);
         }
 
         /**
@@ -95,14 +92,8 @@ namespace DrariRix.Libraries
         */
         public List<Measure> GetMeasures()
         {
-            List<Measure> measures = null;
-            if (_measures != null)
-            {
-                // Returns the live list, not a copy, so callers share it with this acquisition.
-                measures = _measures;
-            }
-
-            return measures;
+            // Returns the live list, not a copy, so callers share it with this acquisition.
+            return _measures;
         }
 
         /**

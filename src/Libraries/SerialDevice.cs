@@ -290,14 +290,7 @@ namespace DrariRix.Libraries
         /// <returns>Retourne la dernière mesure récupéré</returns>
         public Measure GetMeasure()
         {
-            Measure retour = null;
-
-            if (_measure != null)
-            {
-                retour = _measure;
-            }
-
-            return retour;
+            return _measure;
         }
 
         /// <summary>

@@ -167,7 +167,7 @@ namespace Steema.TeeChart
 
         /// <summary>
         /// Mono's Control.DrawToBitmap paints the control alone, without its children; so that the
-        /// image of an ancestor (the image jobs draw the chart's SplitContainer) shows the chart,
+        /// image of an ancestor (the image menu items draw the chart's SplitContainer) shows the chart,
         /// under Mono the chart also draws itself where an ancestor paints, under its own window.
         /// </summary>
         protected override void OnHandleCreated(EventArgs e)

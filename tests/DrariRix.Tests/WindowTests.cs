@@ -32,7 +32,7 @@ namespace DrariRix.Tests
         }
     }
 
-    /// <summary>One window, with the device stand-in, shared by the jobs that follow a connection.</summary>
+    /// <summary>One window, with the device stand-in, shared by the tests that follow a connection.</summary>
     public class WindowWithDevicesTests : IClassFixture<WindowWithDevicesTests.Session>
     {
         public sealed class Session : IDisposable
@@ -290,8 +290,10 @@ namespace DrariRix.Tests
             App.Menu("_tsiGyroZoomSync");
             Wait.Until(() => App.Do(() => App.Get<TChart>("tChartGyro").Zoom.Zoomed), 10);
             App.Do(() => { App.Get<CheckBox>("cbAy").Checked = false; App.Get<CheckBox>("cbGx").Checked = false; });
-            double min = App.Do(() => App.Get<TChart>("tChartAccelero").Axes.Bottom.Minimum);
-            double max = App.Do(() => App.Get<TChart>("tChartAccelero").Axes.Bottom.Maximum);
+            // The selection is the union of both charts' time ranges, which the synchronisation
+            // makes equal up to a pixel.
+            double min = App.Do(() => Math.Min(App.Get<TChart>("tChartAccelero").Axes.Bottom.Minimum, App.Get<TChart>("tChartGyro").Axes.Bottom.Minimum));
+            double max = App.Do(() => Math.Max(App.Get<TChart>("tChartAccelero").Axes.Bottom.Maximum, App.Get<TChart>("tChartGyro").Axes.Bottom.Maximum));
             string path = Path.Combine(_folder, "selection.txt");
             Export(0, 1, path);
             App.Do(() => { App.Get<CheckBox>("cbAy").Checked = true; App.Get<CheckBox>("cbGx").Checked = true; App.Get<Button>("btAdjust").PerformClick(); });
@@ -300,7 +302,8 @@ namespace DrariRix.Tests
             Assert.Equal("Time elapsed \tAcceleration x \tAcceleration z \tOmega y \tOmega z ", lines[0]);
             double[] times = lines.Skip(1).Select(l => double.Parse(l.Split('\t')[0].Replace(',', '.'), CultureInfo.InvariantCulture)).ToArray();
             Assert.InRange(times.Length, 30, 60);
-            Assert.All(times, t => Assert.InRange(t, min, max));
+            // Times are written cut to a tenth of a millisecond.
+            Assert.All(times, t => Assert.InRange(t, min - 0.0001, max));
         }
 
         private bool[] Visible()
